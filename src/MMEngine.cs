@@ -691,7 +691,7 @@ public class MMEngine : MonoBehaviour
 				}
 			}
 		}
-		newChoiceBtn.interactable = shouldEnable;
+		newChoiceBtn.interactable = newChoiceBtn.interactable && shouldEnable;
 		newLockIcon.gameObject.SetActive(!shouldEnable);
 
 
@@ -889,6 +889,9 @@ public class MMEngine : MonoBehaviour
 			case "rightThoughts": case "RightThoughts": case "rightthoughts": case "Rightthoughts":
 				rightThoughts(args[args.Length-1]);
 				return true;
+			case "leftThoughts": case "LeftThoughts": case "leftthoughts": case "Leftthoughts":
+				leftThoughts(args[args.Length-1]);
+				return true;
 			// SAVING CUSTOM BOOKMARK
 			case "outcome":
 				Array.Resize(ref args, args.Length -1);
@@ -967,6 +970,8 @@ public class MMEngine : MonoBehaviour
 
     public void leftThoughts(string arg)
     {
+        LeftThoughtBubble.gameObject.SetActive(true);
+        LeftThoughtText.text = arg;
     }
 
     public void updatePronouns(string[] arg, string target) {
@@ -1506,7 +1511,8 @@ public class MMEngine : MonoBehaviour
 		if (SSL.Exists("slot" + parserData.MySaveSlot + "/" + currentDial + "/" + myDest + ".nav"))
 		{
 			// call a skip to function from Engine
-			SSL.LoadJSON(ref VisitedPassages, "slot" + parserData.MySaveSlot + "/" + currentDial + "/" + myDest + ".nav", true);
+			SSL.LoadJSON(ref tmpBookmark, "slot" + parserData.MySaveSlot + "/" + currentDial + "/" + myDest + ".nav", true);
+			VisitedPassages = tmpBookmark.SavedBookmark;
 			for (int i = 1; i < VisitedPassages.Count; i++)
 			{
 				if (i == 1)
