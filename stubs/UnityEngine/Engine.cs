@@ -76,7 +76,7 @@ namespace UnityEngine
 		public static int height = 1080;
 	}
 
-	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
+	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space }
 
 	// what the host sets for the current frame
 	public static class Input
