@@ -6,15 +6,13 @@ using Xunit;
 // Playing a dialogue: lines, choices and their rules, story commands, going back and forward
 public class DialogueTests
 {
-	const string Crossroads = "dialogueText \"Bob smiles.\\nWhere now?\"";
-
 	[Fact]
 	public void ADialogueGoesOnThroughOkAndAChoiceToItsEnd()
 	{
 		Scene scene = Scene.InDialogue();
 		Assert.Contains("dialogueText \"Alice meets Bob.\\nBob: Hello.\\nAlice: Hi, Bob.\"", scene.screen);
 		Assert.Contains("continueTxt \"OK\"", scene.screen);
-		Assert.Contains(Crossroads, scene.Do("click ContinueBtn"));
+		Assert.Contains(Scene.Crossroads, scene.Do("click ContinueBtn"));
 		string end = scene.Do("click ChoiceListPrefab 0");
 		Assert.Contains("The walk ends here.\"", end);
 		Assert.Contains("BackToOvermap RGBA(0, 1, 0, 1)", end);
@@ -75,11 +73,11 @@ public class DialogueTests
 	public void GoingBackAndFastForwardMoveThroughTheVisitedPassages()
 	{
 		Scene scene = Scene.InDialogue();
-		Assert.Contains(Crossroads, scene.Do("call FastForward"));
+		Assert.Contains(Scene.Crossroads, scene.Do("call FastForward"));
 		Assert.Contains("Alice: Hi, Bob.\"", scene.Do("call GoBackOneStep"));
 		scene.Do("call FastForward", "click ChoiceListPrefab 0");
 		string back = scene.Do("call GoBackToBranch");
-		Assert.Contains(Crossroads, back);
+		Assert.Contains(Scene.Crossroads, back);
 		Assert.Contains("Climb the tower", back);
 	}
 

@@ -4,8 +4,6 @@ using Xunit;
 // Continuing a dialogue, going back to an outcome, and bookmarks
 public class SavedPlacesTests
 {
-	const string Crossroads = "dialogueText \"Bob smiles.\\nWhere now?\"";
-
 	[Fact]
 	public void ContinueLastReplaysTheSavedPlacesAndSavesOnUnderThatDialogue()
 	{
@@ -14,7 +12,7 @@ public class SavedPlacesTests
 
 		Scene again = new Scene(saveFolder: scene.folder);
 		again.Do("call tmpLaunchSlotSelect", "click Slot1Btn", "click OvermapPrefab 0");
-		Assert.Contains(Crossroads, again.Do("click ContinueLastBtn"));
+		Assert.Contains(Scene.Crossroads, again.Do("click ContinueLastBtn"));
 		again.Do("click ChoiceListPrefab 6");
 		Assert.True(File.Exists(Path.Combine(scene.folder, "slot1/Meeting/2.nav")));
 	}
@@ -26,7 +24,7 @@ public class SavedPlacesTests
 		scene.Do("click ContinueBtn", "click ChoiceListPrefab 0", "click BackToOvermap");
 		string chosen = scene.Do("click OvermapPrefab 0");
 		Assert.Contains("Outcome1Btn\n    Outcome1Txt \"Saw the market\"\n    Outcome2Btn [off]\n", chosen);
-		Assert.Contains(Crossroads, scene.Do("click Outcome1Btn"));
+		Assert.Contains(Scene.Crossroads, scene.Do("click Outcome1Btn"));
 		Assert.Contains("Climb the tower", scene.screen);
 	}
 
@@ -43,7 +41,7 @@ public class SavedPlacesTests
 		Scene again = new Scene(saveFolder: scene.folder);
 		again.Do("call tmpLaunchSlotSelect", "click Slot1Btn");
 		Assert.Contains("BookmarkGrid\n      OvermapPrefab \"At the crossroads\"\n    DeleteBMBtn [off]\n    LoadBMBtn [off]\n", again.Do("click BookMarkBtn"));
-		Assert.Contains(Crossroads, again.Do("click OvermapPrefab 0", "click LoadBMBtn"));
+		Assert.Contains(Scene.Crossroads, again.Do("click OvermapPrefab 0", "click LoadBMBtn"));
 		Assert.Contains("  MenuTab\n", again.Do("click BackToOvermap", "click BookMarkBtn", "click OvermapPrefab 0", "click DeleteBMBtn"));
 		Assert.False(File.Exists(Path.Combine(scene.folder, "slot1/bookmarks/1.nav")));
 	}

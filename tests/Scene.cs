@@ -9,6 +9,8 @@ using Xunit;
 
 public class Scene
 {
+	// the dialogue text at the branch of the first dialogue
+	public const string Crossroads = "dialogueText \"Bob smiles.\\nWhere now?\"";
 	public readonly Host host;
 	public readonly string folder;
 	public readonly List<string> logs = new List<string>();
