@@ -47,8 +47,11 @@ public static class GameScene
 		}
 		Dictionary<string, string> parents = new Dictionary<string, string>();
 		foreach (string group in Layout.Split(';'))
-			foreach (string child in group.Split(':')[1].Split(','))
-				parents[child] = group.Split(':')[0];
+		{
+			string[] holderAndChildren = group.Split(':');
+			foreach (string child in holderAndChildren[1].Split(','))
+				parents[child] = holderAndChildren[0];
+		}
 		foreach (KeyValuePair<string, GameObject> entry in objects)
 			if (entry.Key != "Canvas")
 				entry.Value.transform.SetParent(objects[parents.TryGetValue(entry.Key, out string parent) ? parent : "Canvas"].transform);

@@ -12,9 +12,14 @@ namespace UnityEngine
 	{
 		public virtual string name { get; set; }
 
+		static GameObject GameObjectOf(Object obj)
+		{
+			return obj as GameObject ?? ((Component)obj).gameObject;
+		}
+
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			GameObject source = GameObjectOf(original);
 			GameObject copy = new GameObject(source.name);
 			copy.components.Clear();
 			copy.SetActive(source.activeSelf);
@@ -47,7 +52,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			T copy = Instantiate(original);
-			Transform t = (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform;
+			Transform t = GameObjectOf(copy).transform;
 			t.position = position;
 			t.rotation = rotation;
 			return copy;
