@@ -345,10 +345,11 @@ public class MMEngine : MonoBehaviour
             return;
         }
         
-		if (drawstring.passage.links.Count == 1)
+		if (drawstring.passage.links.Count == 1 && showingContinue)
 		{
+			bool wasReading = dialogueText.reading;
 			ProgressAttempt(false);
-			FastForward();
+			if (!wasReading || !dialogueText.reading) FastForward();
 
 		}
     }
@@ -608,6 +609,7 @@ public class MMEngine : MonoBehaviour
 								break;
 							}
 						}
+						if (!hasChanged)
 						foreach(DefaultParser.BoolData b in parserData.bools) {
 							if (Regex.IsMatch(b.name, givenSValue, RegexOptions.IgnoreCase))
 							{
@@ -1317,7 +1319,7 @@ public class MMEngine : MonoBehaviour
 						defSprite = CharacterPortraitList[i].myPortraits[j].Portrait;
                     }
                     //if the given name is the input
-					if (CharacterPortraitList[i].myPortraits[j].pName == input[1]) {
+					if (input.Length > 1 && CharacterPortraitList[i].myPortraits[j].pName == input[1]) {
 						finalSprite = CharacterPortraitList[i].myPortraits[j].Portrait;
 						break;
 					}
@@ -1477,6 +1479,7 @@ public class MMEngine : MonoBehaviour
 
 	public void LaunchDialLastEntry()
 	{
+		currentDial = queuedDial;
 		SkipToLine(queuedDial);
 	}
 
@@ -1587,6 +1590,7 @@ public class MMEngine : MonoBehaviour
 		if (open)
 		{
 			BookmarkNameText.text = string.Empty;
+			BookmarkNameText.onValueChanged.RemoveListener(updateBMCustomName);
 			BookmarkNameText.onValueChanged.AddListener(updateBMCustomName);
 			SaveBMBtn.interactable = false;
 		}
@@ -1594,7 +1598,7 @@ public class MMEngine : MonoBehaviour
 
 	public void updateBMCustomName(string m)
 	{
-		if (m != null)
+		if (!string.IsNullOrEmpty(m))
 		{
 			newBMName = m;
 			SaveBMBtn.interactable = true;
@@ -1766,7 +1770,7 @@ public class MMEngine : MonoBehaviour
 						return true;
 					case "They":
 					case "they":
-						string[] NewTPns2 = { "Boy:Small Person", "He:They", "His:Theirs", "Him:Them", "Hisn:Them", "Man:Person", "Skin:Skin", "Hand:Hand", "Son:Child", "Husband:Spouse", "Prince:Heir", "Mr:Msr" };
+						string[] NewTPns2 = { "Boy:Small Person", "He:They", "His:Their", "Him:Them", "Hisn:Theirs", "Man:Person", "Skin:Skin", "Hand:Hand", "Son:Child", "Husband:Spouse", "Prince:Heir", "Mr:Msr" };
 						adjustMyPn(NewTPns2);
 						return true;
 				}
@@ -1786,7 +1790,7 @@ public class MMEngine : MonoBehaviour
 						return true;
 					case "They":
 					case "they":
-						string[] NewTPns2 = { "Boy:Small Person", "He:They", "His:Theirs", "Him:Them", "Hisn:Them", "Man:Person", "Skin:Skin", "Hand:Hand", "Son:Child", "Husband:Spouse", "Prince:Heir", "Mr:Msr" };
+						string[] NewTPns2 = { "Boy:Small Person", "He:They", "His:Their", "Him:Them", "Hisn:Theirs", "Man:Person", "Skin:Skin", "Hand:Hand", "Son:Child", "Husband:Spouse", "Prince:Heir", "Mr:Msr" };
 						adjustTheirPn(NewTPns2);
 						return true;
 				}

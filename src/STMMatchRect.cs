@@ -25,7 +25,7 @@ public class STMMatchRect : MonoBehaviour {
         // Text y falls going down, so height is top minus bottom, e.g. 2 and -1 give 3.
         size.y = -stm.bottomRightTextBounds.y + stm.topLeftTextBounds.y;
 
-        offset.x = stm.t.position.x + stm.rawTopLeftBounds.x + (stm.rawBottomRightBounds.x * 2f);
+        offset.x = stm.t.position.x + stm.rawTopLeftBounds.x;
         offset.y = stm.t.position.y - (size.y) - (stm.rawTopLeftBounds.y);
 
         tr.sizeDelta = size;

@@ -79,6 +79,12 @@ public class DialogueTests
 		string back = scene.Do("call GoBackToBranch");
 		Assert.Contains(Scene.Crossroads, back);
 		Assert.Contains("Climb the tower", back);
+
+		// one named link shows a choice, not "OK": fast forward stops there
+		Scene named = new Scene();
+		named.engine.MyStory.passages[0].links[0].text = "[Go on]";
+		named.Do("call tmpLaunchSlotSelect", "click Slot1Btn", "click OvermapPrefab 0", "click EnterTimelineBtn");
+		Assert.Contains("TextPrefab \"Go on\"", named.Do("call FastForward"));
 	}
 
 	[Fact]

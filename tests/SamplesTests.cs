@@ -53,7 +53,7 @@ public class SamplesTests
 		Assert.Contains("TypedText \"\"", scene.Do("key Backspace"));
 		string typed = scene.Do("type hi!");
 		Assert.Contains("TypedText \"hi!\" at (0, -6, 0) size (1, 1, 1)\n  Caret at (3, -7, 0)", typed);
-		Assert.Contains("MatchRect at (6, -7, 0) size (3, 1, 0)", typed);
+		Assert.Contains("MatchRect at (0, -7, 0) size (3, 1, 0)", typed);
 		Assert.Contains("TypedText \"hi\" at (0, -6, 0) size (1, 1, 1)\n  Caret at (2, -7, 0)", scene.Do("key Backspace"));
 		Assert.Contains("Box \"hi\"", scene.Do("click UpdateBoxBtn"));
 	}
