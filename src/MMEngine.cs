@@ -1510,6 +1510,7 @@ public class MMEngine : MonoBehaviour
 	// skip to a custom save line - otherwise an identical function to the other one above
 	public void SkipToCustom(string myDest)
 	{
+		currentDial = queuedDial;
 		// does this exist?
 		if (SSL.Exists("slot" + parserData.MySaveSlot + "/" + currentDial + "/" + myDest + ".nav"))
 		{

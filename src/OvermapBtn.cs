@@ -22,7 +22,6 @@ public class OvermapBtn : MonoBehaviour, IPointerClickHandler
 			MM.DeleteBMBtn.interactable = true;
 			return;
 		}
-		MM.currentDial = DialToLaunch;
 		MM.EnterTimelineBtn.interactable = true;
 		MM.ContinueLastBtn.interactable = true;
 		MM.Outcome1Btn.interactable = ShowOutcome("1", MM.Outcome1Txt);

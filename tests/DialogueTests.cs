@@ -83,7 +83,7 @@ public class DialogueTests
 		// one named link shows a choice, not "OK": fast forward stops there
 		Scene named = new Scene();
 		named.engine.MyStory.passages[0].links[0].text = "[Go on]";
-		named.Do("call tmpLaunchSlotSelect", "click Slot1Btn", "click OvermapPrefab 0", "click EnterTimelineBtn");
+		named.Do(Scene.EnterFirstDialogue);
 		Assert.Contains("TextPrefab \"Go on\"", named.Do("call FastForward"));
 	}
 

@@ -40,11 +40,13 @@ public class Scene
 		return File.ReadAllText(Path.Combine(folder, path));
 	}
 
-	// a new game in slot 1, on the overmap, with the first node entered when asked
+	// a new game in slot 1, on the overmap, with the first node entered
+	public static readonly string[] EnterFirstDialogue = { "call tmpLaunchSlotSelect", "click Slot1Btn", "click OvermapPrefab 0", "click EnterTimelineBtn" };
+
 	public static Scene InDialogue()
 	{
 		Scene scene = new Scene();
-		scene.Do("call tmpLaunchSlotSelect", "click Slot1Btn", "click OvermapPrefab 0", "click EnterTimelineBtn");
+		scene.Do(EnterFirstDialogue);
 		return scene;
 	}
 }
