@@ -521,11 +521,7 @@ public class MMEngine : MonoBehaviour
 
 		newLockIcon.transform.SetParent(newChoiceText.transform);
 
-		Vector2 iconPos;
-		iconPos.x = -35;
-		iconPos.y = 5;
-
-		newLockIcon.transform.position = iconPos;
+		newLockIcon.transform.position = new Vector2(-35, 5);
 
 		newLockIcon.gameObject.SetActive(false);
 
@@ -774,7 +770,6 @@ public class MMEngine : MonoBehaviour
 
 				// changed from a while loop to a single set
 				choicesText = drawstring.GetChoices ();
-				var count = choicesText.Length;
 
 
 				DoneReading();
@@ -1660,7 +1655,6 @@ public class MMEngine : MonoBehaviour
 
 	public void DeleteBookMark()
 	{
-		BookmarkData currentBookmark = new BookmarkData();
 		if (SSL.Exists("slot" + parserData.MySaveSlot + "/bookmarks/" + queuedDial + ".nav"))
 		{
 			SSL.Delete("slot" + parserData.MySaveSlot + "/bookmarks/" + queuedDial + ".nav");
